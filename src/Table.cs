@@ -127,6 +127,8 @@ public class Table : MonoBehaviour {
         }
         // Dealing waits here until something else clears GameManager.isPause.
         yield return new WaitWhile(() => GameManager.isPause);
+        // A purchase made while dealing waited is saved by InAppScript, so the seat reads it back.
+        humanPlayer.playerToken = GameManager.getToken();
         TableToken.SetActive(true);
         for (int i = 0; i < players.Count; i++)
         {
