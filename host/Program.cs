@@ -27,6 +27,8 @@ public static class Host
         GameObject Find(string name) => Engine.Find(name) ?? throw new ArgumentException("no object " + name);
         try
         {
+            // Input lands in the next frame, after the scripts of a new scene have started.
+            if (words[0] != "wait" && words[0] != "show") Engine.Advance(Engine.frame);
             switch (words[0])
             {
                 case "wait":
