@@ -11,7 +11,7 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
     public enum PurchaseFailureReason { PaymentDeclined }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
@@ -37,7 +37,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id, storeSpecificId;
-        public ProductType type;
     }
 
     public class ProductMetadata
@@ -87,7 +86,7 @@ namespace UnityEngine.Purchasing
         {
             products.Add(new Product
             {
-                definition = new ProductDefinition { id = id, type = type, storeSpecificId = storeIDs.ids.FirstOrDefault() ?? id },
+                definition = new ProductDefinition { id = id, storeSpecificId = storeIDs.ids.FirstOrDefault() ?? id },
                 metadata = new ProductMetadata { localizedTitle = id },
             });
             return this;

@@ -261,7 +261,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.frame;
-        public static float time => (float)Engine.time;
     }
 
     public static class Debug
@@ -281,7 +280,6 @@ namespace UnityEngine
         static System.Random rng = new System.Random();
         public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 
     public static class Mathf

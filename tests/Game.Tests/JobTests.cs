@@ -381,20 +381,24 @@ public class JobTests
         Assert.True(table.isStartShow);
     }
 
+    /// <summary>Gives the human's grid the cards, presses the claim button and confirms.</summary>
+    static void Claim(string button, string cards)
+    {
+        Set(GridCards(), cards);
+        Do("Table " + button);
+        Wait(0.5f);
+        Do("Table onYes");
+    }
+
     [Fact]
     public void Claiming_four_of_a_kind_wins_the_pot_and_a_false_claim_changes_nothing()
     {
         var table = Deal();
-        Do("Table On4ofKind");
-        Wait(0.5f);
-        Do("Table onYes");
+        Claim("On4ofKind", "2C 5D 9H 3C 6D TH 4C 7D JH");
         Assert.False(table.isClaim4);
         Assert.True(table.Timer.activeSelf);
         Wait(0.5f);
-        Set(GridCards(), "7C 7D 7H 7S 2C 5D 9H 3C JD");
-        Do("Table On4ofKind");
-        Wait(0.5f);
-        Do("Table onYes");
+        Claim("On4ofKind", "7C 7D 7H 7S 2C 5D 9H 3C JD");
         WaitFor(() => Sent("logEvent Win_With_Two_Consecutive_Hand") == 1);
         Assert.Equal(13990 + 3187.5f, Human.playerToken);
     }
@@ -416,17 +420,11 @@ public class JobTests
     public void Claiming_four_pairs_ends_as_a_draw_and_a_false_claim_changes_nothing()
     {
         var table = Deal();
-        Set(GridCards(), "2C 5D 9H 3C 6D TH 4C 7D JH");
-        Do("Table On4pairs");
-        Wait(0.5f);
-        Do("Table onYes");
+        Claim("On4pairs", "2C 5D 9H 3C 6D TH 4C 7D JH");
         Assert.False(table.isClaim4);
         Assert.True(table.Timer.activeSelf);
         Wait(0.5f);
-        Set(GridCards(), "7C 7D 9H 9S 2C 2D KH KC JD");
-        Do("Table On4pairs");
-        Wait(0.5f);
-        Do("Table onYes");
+        Claim("On4pairs", "7C 7D 9H 9S 2C 2D KH KC JD");
         WaitFor(() => Text("TableMessage") == "FOUR PAIRS");
         Assert.Equal(8, Human.HandShow.transform.childCount);
         WaitFor(() => Sent("logEvent Draw") == 1);
