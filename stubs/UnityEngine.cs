@@ -42,13 +42,12 @@ namespace UnityEngine
             }
         }
 
-        public static void DontDestroyOnLoad(Object o) =>
-            ((o as Component)?.gameObject ?? (GameObject)o).transform.root.gameObject.kept = true;
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).transform.root.gameObject.kept = true;
 
         public static Object Instantiate(Object original)
         {
             var map = new Dictionary<Object, Object>();
-            var copy = Engine.Copy(((original as Component)?.gameObject ?? (GameObject)original), map);
+            var copy = Engine.Copy((GameObject)original, map);
             foreach (var k in map.Values.OfType<Component>())
                 for (var t = k.GetType(); t != typeof(Object); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -57,7 +56,6 @@ namespace UnityEngine
             Engine.Awaken(copy);
             return map[original];
         }
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
         internal Object Clone() => (Object)MemberwiseClone();
     }
