@@ -24,7 +24,7 @@ public static class Host
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
         string Rest(int from, int to) => string.Join(" ", words[from..to]);
-        GameObject Find(string name) => Engine.Find(name) ?? throw new ArgumentException("no object " + name);
+        GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException("no object " + name);
         try
         {
             // Input lands in the next frame, after the scripts of a new scene have started.

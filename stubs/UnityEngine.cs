@@ -75,6 +75,9 @@ namespace UnityEngine
             Engine.roots.Add(this);
         }
 
+        /// <summary>The scene object of that name, inactive ones included (the host shows and clicks those too).</summary>
+        public static GameObject Find(string name) => Engine.All().FirstOrDefault(go => go.name.Trim() == name);
+
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         internal bool isPrefab => transform.root.gameObject.prefab;
@@ -381,7 +384,6 @@ namespace UnityEngine
         static IEnumerable<GameObject> Tree(GameObject go) =>
             new[] { go }.Concat(go.transform.children.ToList().SelectMany(c => Tree(c.gameObject)));
 
-        public static GameObject Find(string name) => All().FirstOrDefault(go => go.name.Trim() == name);
 
         static void Step()
         {

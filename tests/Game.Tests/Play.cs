@@ -40,8 +40,8 @@ static class Play
         }
     }
 
-    public static GameObject Obj(string name) => Engine.Find(name);
-    public static T Get<T>(string name) => Engine.Find(name).GetComponent<T>();
+    public static GameObject Obj(string name) => GameObject.Find(name);
+    public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
     public static string Text(string name) => Get<UILabel>(name).text;
     public static float Scale(string name) => Obj(name).transform.localScale.x;
     public static string Level => Application.loadedLevelName;
