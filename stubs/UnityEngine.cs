@@ -384,7 +384,6 @@ namespace UnityEngine
         static IEnumerable<GameObject> Tree(GameObject go) =>
             new[] { go }.Concat(go.transform.children.ToList().SelectMany(c => Tree(c.gameObject)));
 
-
         static void Step()
         {
             time += frame;

@@ -41,7 +41,7 @@ static class Play
     }
 
     public static GameObject Obj(string name) => GameObject.Find(name);
-    public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
+    public static T Get<T>(string name) => Obj(name).GetComponent<T>();
     public static string Text(string name) => Get<UILabel>(name).text;
     public static float Scale(string name) => Obj(name).transform.localScale.x;
     public static string Level => Application.loadedLevelName;
