@@ -230,7 +230,7 @@ public class GeneralFunctions : MonoBehaviour {
 	/// or changing type stops the countdown.
 	/// </summary>
 	IEnumerator CloseAlertIn(int sec, int Type){
-		if (sec <= 0) {
+		if (sec <= 0 && Type == alertType && isOpen == true) {
 			OnYes ();
 		} else if (Type == alertType && isOpen == true) {
 			sec--;

@@ -555,8 +555,8 @@ public class Table : MonoBehaviour {
 
     public void Showpopup(bool showOk = false)
     {
-        // popup.Toggle reverses the tween on each call, so Showpopup and Hidepopup must alternate.
-        // Both are skipped while isPlaying is set.
+        // popup.Toggle reverses the tween on each call, so Showpopup toggles only a hidden popup
+        // and an open one just takes the new text. Both are skipped while isPlaying is set.
         if (isPlaying) return;
 
         lblTitle.text = popuptitle;
@@ -574,8 +574,8 @@ public class Table : MonoBehaviour {
             btnNo.SetActive(true);
         }
 
+        if (!isShow) popup.Toggle();
         isShow = true;
-        popup.Toggle();
     }
     public void Hidepopup()
     {

@@ -364,6 +364,20 @@ public class JobTests
     }
 
     [Fact]
+    public void A_popup_open_when_time_runs_out_becomes_the_offer_and_closes_on_forfeit()
+    {
+        Deal();
+        WaitFor(() => Text("Timer") == "00:02", 50);
+        Do("Table OnExit");
+        WaitFor(() => Text("PopupTitle") == "[b]TIME IS UP![b] ", 5);
+        Wait(0.5f);
+        Assert.Equal(1, Scale("Popup"));
+        Wait(9);
+        Assert.False(Human.activeInTable);
+        Assert.Equal(0, Scale("Popup"));
+    }
+
+    [Fact]
     public void Auto_arrange_charges_600_and_builds_the_hands()
     {
         var table = Deal();
