@@ -75,11 +75,11 @@ public class Hand : MonoBehaviour
                 }
                 Card h_card = h.cards.Find(c => c.value != h_value);
 
-                if ((int)value > (int)h_value)
+                if (value > h_value)
                     return true;
                 else if (value == h_value)
                 {
-                    return (int)card.value > (int)h_card.value;
+                    return card.value > h_card.value;
                 }
                 else
                 {
@@ -102,9 +102,9 @@ public class Hand : MonoBehaviour
             });
             for (int i=0; i< cards.Count; i++)
             {
-                if ((int) copyCards[i].value > (int)copyH_Cards[i].value )
+                if (copyCards[i].value > copyH_Cards[i].value )
                     return true;
-                else if((int)copyCards[i].value < (int)copyH_Cards[i].value)
+                else if(copyCards[i].value < copyH_Cards[i].value)
                     return false;
             }
         }
