@@ -59,8 +59,7 @@ public class Player:MonoBehaviour {
 			for(int j=0;j<3;j++) {
 				// Hand i takes cards i*3 to i*3+2, so cards must hold at least nine entries or
 				// this throws.
-				int k = i*3+j;
-				hands[i].cards.Add(cards[k]);
+				hands[i].cards.Add(cards[i*3+j]);
 			}
 		}
 		for (int i = 0; i < cards.Count; i++) {
