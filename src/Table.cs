@@ -52,18 +52,18 @@ public class Table : MonoBehaviour {
         AIData data = JsonUtility.FromJson<AIData>(Resources.Load<TextAsset>("AIData").text);
 
         //for random unique ai name
-        List<int> num = new List<int>();
-        List<string> name = new List<string>();
+        List<int> usedIndexes = new List<int>();
+        List<string> usedAvatars = new List<string>();
         // Each AI seat draws a random profile and retries the same seat (i--) until the index is
         // unused and its avatar differs from the human's and from earlier picks. AIData must hold
         // at least that many such profiles, or this loop never ends.
         for (int i = 0; i < aiPlayers.Length; i++)
         {
             int rndnum = UnityEngine.Random.Range(0, data.profiles.Length);
-            if (!num.Contains(rndnum) && !GameManager.getAvatar().Equals(data.profiles[rndnum].Avatar) && !name.Contains(data.profiles[rndnum].Avatar))
+            if (!usedIndexes.Contains(rndnum) && !GameManager.getAvatar().Equals(data.profiles[rndnum].Avatar) && !usedAvatars.Contains(data.profiles[rndnum].Avatar))
             {
-                num.Add(rndnum);
-                name.Add(data.profiles[rndnum].Avatar);
+                usedIndexes.Add(rndnum);
+                usedAvatars.Add(data.profiles[rndnum].Avatar);
                 aiPlayers[i].setAIProfile(data.profiles[rndnum]);
             }
             else
@@ -150,7 +150,7 @@ public class Table : MonoBehaviour {
             players[i].saveTakenChanges();
         }
 
-        if (GameManager.isSound() && intance.token_in_pot != null)
+        if (GameManager.isSound() && token_in_pot != null)
             AudioSource.PlayClipAtPoint(token_in_pot, transform.position);
 
         yield return new WaitForSeconds(0.2f);
@@ -390,7 +390,7 @@ public class Table : MonoBehaviour {
             winners[1].winnerSymbor.SetActive(true);
             winners[1].Token.transform.position = Vector2.zero;
             winners[1].Token.SetActive(true);
-            LeanTween.move(winners[1].Token.gameObject, winners[1].cardsContainer.transform.position, 0.5f);
+            LeanTween.move(winners[1].Token, winners[1].cardsContainer.transform.position, 0.5f);
             yield return new WaitForSeconds(0.5f);
             winners[1].playerToken += tableToken;
             tableToken = 0;
@@ -490,7 +490,7 @@ public class Table : MonoBehaviour {
                 // already paid in showingPlayerHand.
                 winners[1].Token.transform.position = Vector2.zero;
                 winners[1].Token.SetActive(true);
-                LeanTween.move(winners[1].Token.gameObject, winners[1].cardsContainer.transform.position, 0.5f);
+                LeanTween.move(winners[1].Token, winners[1].cardsContainer.transform.position, 0.5f);
                 yield return new WaitForSeconds(0.5f);
                 winners[1].playerToken += tableToken;
                 tableToken = 0;
@@ -632,13 +632,13 @@ public class Table : MonoBehaviour {
                 humanPlayer.activeInTable = false;
                 // isStartShow stops a pending AutoArrange from building hands for a player who has
                 // left the round.
-                intance.isStartShow = true;
-                intance.stopTimer();
+                isStartShow = true;
+                stopTimer();
                 humanPlayer.SortTool.SetActive(false);
                 for (int i = 0; i < humanPlayer.cards.Count; i++)
                 {
-                    humanPlayer.cards[i].gameObject.transform.parent = humanPlayer.Inactivecard.transform;
-                    humanPlayer.cards[i].gameObject.GetComponent<Collider>().enabled = false;
+                    humanPlayer.cards[i].transform.parent = humanPlayer.Inactivecard.transform;
+                    humanPlayer.cards[i].GetComponent<Collider>().enabled = false;
                     humanPlayer.cards[i].hideCard();
                 }
 
@@ -727,8 +727,8 @@ public class Table : MonoBehaviour {
         foreach (Card c in p1.cards)
         {
             // If more than one value occurs four times, the last one found is shown.
-            int uniq = p1.cards.FindAll(obj => obj.value == c.value).Count;
-            if (uniq == 4)
+            int sameValueCount = p1.cards.FindAll(obj => obj.value == c.value).Count;
+            if (sameValueCount == 4)
             {
                 temphand = p1.cards.FindAll(obj => obj.value == c.value);
             }
